@@ -117,9 +117,9 @@ namespace MouseMaze
             // Its side is the sprite height, so the sprite is assumed to be taller than it is
             // wide.
             collisionMapRenderRotated = new RenderTarget2D(screenManager.Graphics.GraphicsDevice,
-            mouse.MouseSprite.Height, mouse.MouseSprite.Height , 1, SurfaceFormat.Color);
+            mouse.MouseSprite.Height, mouse.MouseSprite.Height , false, SurfaceFormat.Color, DepthFormat.None);
             collisionMapRender = new RenderTarget2D(screenManager.Graphics.GraphicsDevice,
-            mouse.MouseSprite.Width, mouse.MouseSprite.Height, 1, SurfaceFormat.Color);
+            mouse.MouseSprite.Width, mouse.MouseSprite.Height, false, SurfaceFormat.Color, DepthFormat.None);
         }
 
         /// <summary>
@@ -205,7 +205,7 @@ namespace MouseMaze
             // First pass: a square of side Height, cut around the mouse position from the
             // collision map, is drawn rotated by the negative of the mouse rotation. This turns
             // the map so the mouse faces the same way as its unrotated sprite.
-            screenManager.Graphics.GraphicsDevice.SetRenderTarget(0, collisionMapRenderRotated);
+            screenManager.Graphics.GraphicsDevice.SetRenderTarget(collisionMapRenderRotated);
             // Red is cleared first so that areas outside the map read as neither black nor blue.
             screenManager.Graphics.GraphicsDevice.Clear(ClearOptions.Target, Color.Red, 0, 0);
             screenManager.SpriteBatch.Begin();
@@ -215,20 +215,20 @@ namespace MouseMaze
                     mouse.MouseSprite.Height, mouse.MouseSprite.Height), Color.White, -mouse.MouseSprite.Rotation, new Vector2(mouse.MouseSprite.Height / 2, mouse.MouseSprite.Height / 2), 
                     SpriteEffects.None, 0f);
             screenManager.SpriteBatch.End();
-            screenManager.Graphics.GraphicsDevice.SetRenderTarget(0, null);
+            screenManager.Graphics.GraphicsDevice.SetRenderTarget(null);
 
-            Texture2D collisionImage = collisionMapRenderRotated.GetTexture();
+            Texture2D collisionImage = collisionMapRenderRotated;
             // Second pass: the centre Width-wide strip of the square is cropped, so the result has
             // the same size as the sprite and can be compared with it pixel by pixel.
-            screenManager.Graphics.GraphicsDevice.SetRenderTarget(0, collisionMapRender);
+            screenManager.Graphics.GraphicsDevice.SetRenderTarget(collisionMapRender);
             screenManager.Graphics.GraphicsDevice.Clear(ClearOptions.Target, Color.Red, 0, 0);
             screenManager.SpriteBatch.Begin();
             screenManager.SpriteBatch.Draw(collisionImage,
                 new Rectangle(0, 0, mouse.MouseSprite.Width, mouse.MouseSprite.Height),
                 new Rectangle(mouse.MouseSprite.Height / 2 - mouse.MouseSprite.Width / 2, 0, mouse.MouseSprite.Width, mouse.MouseSprite.Height), Color.White);
             screenManager.SpriteBatch.End();
-            screenManager.Graphics.GraphicsDevice.SetRenderTarget(0, null);
-            return collisionMapRender.GetTexture();
+            screenManager.Graphics.GraphicsDevice.SetRenderTarget(null);
+            return collisionMapRender;
         }
 
         /// <summary>
