@@ -1,6 +1,6 @@
 // Plain stand-in for video playback (Microsoft.Xna.Framework.Media.Video and VideoPlayer), which
 // MonoGame does not implement on DesktopGL. A Video is only a size and a duration, read from
-// Content/GameOverVideo.xnb by VideoReader; the player shows a blank frame of that size while it plays.
+// Content/GameOverVideo.xnb by VideoReader; the player shows a blank grey frame of that size while it plays.
 using System;
 using System.Diagnostics;
 using Microsoft.Xna.Framework.Content;
@@ -56,7 +56,12 @@ namespace Microsoft.Xna.Framework.Media
         public Texture2D GetTexture()
         {
             if (frame == null)
+            {
                 frame = new Texture2D(video.GraphicsDevice, video.Width, video.Height);
+                Color[] blank = new Color[video.Width * video.Height];
+                Array.Fill(blank, Color.DimGray);
+                frame.SetData(blank);
+            }
             return frame;
         }
     }
