@@ -1,10 +1,7 @@
 using System;
-using System.Collections.Generic;
-using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Storage;
 using System.Xml.Serialization;
 using System.IO;
@@ -12,25 +9,16 @@ using System.IO;
 namespace MouseMaze
 {
     /// <summary>
-    /// Menu that confirms saving the current game under the signed-in player's gamertag, the file
-    /// LoadGameScreen reads. Saving runs in steps across frames like loading: sign-in, storage
-    /// device selection, then writing the file. Both ways out return to the paused game, whose index
-    /// PauseScreen puts in coveringScreen.
+    /// The counterpart of LoadGameScreen, whose menu and drawing it shares: confirms saving the
+    /// current game under the signed-in player's gamertag, the file LoadGameScreen reads. Saving runs
+    /// in steps across frames like loading: sign-in, storage device selection, then writing the file.
+    /// Both ways out return to the paused game, whose index PauseScreen puts in coveringScreen.
     /// </summary>
-    class SaveGameScreen : Screen
+    class SaveGameScreen : LoadGameScreen
     {
         static XmlSerializer serializer
                 = new XmlSerializer(typeof(SaveGameData));
 
-        /// <summary>
-        /// Starts on "Confirm Save" (index 1).
-        /// </summary>
-        public int selectedEntry = 1;
-        public List<MenuEntry> menuEntries;
-        public Sprite mouseCursor;
-        public Sprite saveBackground;
-        public int thumbStickTimerUp;
-        public int thumbStickTimerDown;
         /// <summary>
         /// True from the storage selector request until Update handles its result.
         /// </summary>
@@ -38,23 +26,15 @@ namespace MouseMaze
         IAsyncResult result;
         StorageDevice device;
 
-        public SaveGameScreen(ScreenManager screenManager)
+        public SaveGameScreen(ScreenManager screenManager) : base(screenManager)
         {
-            this.screenManager = screenManager;
-            this.menuEntries = new List<MenuEntry>();
-            this.menuEntries.Add(new MenuEntry(0, "Back"));
-            this.menuEntries.Add(new MenuEntry(1, "Confirm Save"));
-            this.currentScreenState = ScreenState.Hidden;
-            this.mouseCursor = new Sprite(2, 4, 30, 53, 8, 11f);
-            this.saveBackground = new Sprite();
+            this.menuEntries[1].EntryText = "Confirm Save";
         }
 
         public override void LoadContent()
         {
-            this.mouseCursor.LoadContent(this.screenManager.Content, "mouseSprite");
-            this.mouseCursor.Rotation = MathHelper.ToRadians(90f);
-            this.saveBackground.LoadContent(this.screenManager.Content, "SaveGame");
             base.LoadContent();
+            this.loadBackground.LoadContent(this.screenManager.Content, "SaveGame");
         }
 
         public override void HandleInput()
@@ -65,86 +45,24 @@ namespace MouseMaze
                     this.screenManager.SwapScreen(ScreenManager.SAVEGAMESCREEN, this.coveringScreen);
                 HandleInputUp();
                 HandleInputDown();
-                HandleSelection();
-            }
-        }
-
-        public void HandleInputUp()
-        {
-            if (this.screenManager.Input.keyPressed(Keys.Up) || this.screenManager.Input.ButtonPressed(this.screenManager.Player.Index, Buttons.DPadUp))
-            {
-                this.selectedEntry--;
-            }
-
-            if (this.screenManager.Input.ThumbStickPositionY(this.screenManager.Player.Index, true) > 0.2f
-            || this.screenManager.Input.ThumbStickPositionY(this.screenManager.Player.Index, false) > 0.2f)
-            {
-                this.thumbStickTimerUp++;
-                if (this.thumbStickTimerUp > 15)
+                if (this.screenManager.Input.keyPressed(Keys.Enter) || this.screenManager.Input.ButtonPressed(this.screenManager.Player.Index, Buttons.A))
                 {
-                    this.selectedEntry--;
-                    thumbStickTimerUp = 0;
-                }
-            }
-            else
-            {
-                this.thumbStickTimerUp = 15;
-            }
-
-            if (this.selectedEntry < 0)
-            {
-                this.selectedEntry = this.menuEntries.Count - 1;
-            }
-        }
-
-        public void HandleInputDown()
-        {
-            if (this.screenManager.Input.keyPressed(Keys.Down) || this.screenManager.Input.ButtonPressed(this.screenManager.Player.Index, Buttons.DPadDown))
-            {
-                this.selectedEntry++;
-            }
-
-            if (this.screenManager.Input.ThumbStickPositionY(this.screenManager.Player.Index, true) < -0.2f
-            || this.screenManager.Input.ThumbStickPositionY(this.screenManager.Player.Index, false) < -0.2f)
-            {
-                this.thumbStickTimerDown++;
-                if (this.thumbStickTimerDown > 15)
-                {
-                    this.selectedEntry++;
-                    thumbStickTimerDown = 0;
-                }
-            }
-            else
-            {
-                this.thumbStickTimerDown = 15;
-            }
-
-            if (this.selectedEntry > menuEntries.Count - 1)
-            {
-                this.selectedEntry = 0;
-            }
-        }
-
-        private void HandleSelection()
-        {
-            if (this.screenManager.Input.keyPressed(Keys.Enter) || this.screenManager.Input.ButtonPressed(this.screenManager.Player.Index, Buttons.A))
-            {
-                switch (this.selectedEntry)
-                {
-                    case 0:
-                        this.screenManager.SwapScreen(ScreenManager.SAVEGAMESCREEN, this.coveringScreen);
-                        break;
-                    case 1:
-                        CheckProfile();
-                        break;
+                    switch (this.selectedEntry)
+                    {
+                        case 0:
+                            this.screenManager.SwapScreen(ScreenManager.SAVEGAMESCREEN, this.coveringScreen);
+                            break;
+                        case 1:
+                            CheckProfile();
+                            break;
+                    }
                 }
             }
         }
 
         public override void Update(GameTime gameTime)
         {
-            this.HandleInput();
-            this.mouseCursor.Update(gameTime);
+            base.Update(gameTime);
 
             if (GameSaveRequested && result.IsCompleted)
             {
@@ -156,36 +74,6 @@ namespace MouseMaze
                 }
                 GameSaveRequested = false;
             }
-
-            base.Update(gameTime);
-        }
-
-        public override void Draw(SpriteBatch spriteBatch)
-        {
-            spriteBatch.Begin();
-
-            this.saveBackground.Draw(spriteBatch, this.ScreenManager.ScreenCenter, new Color(Color.White,
-                (byte)this.alphaValue));
-
-            for (int i = 0; i < menuEntries.Count(); i++)
-            {
-                if (i == selectedEntry)
-                {
-                    this.screenManager.GameText.Draw(this.menuEntries[i].EntryText, new Vector2(this.ScreenManager.ScreenCenter.X - 90,
-                        this.ScreenManager.ScreenCenter.Y - 60 * i), new Color(Color.Black,
-                            (byte)this.alphaValue));
-                    this.mouseCursor.Position = new Vector2(this.ScreenManager.ScreenCenter.X - 120,
-                        this.ScreenManager.ScreenCenter.Y - 60 * i + 28);
-                    this.mouseCursor.Draw(spriteBatch, new Color(Color.White,
-                        (byte)this.alphaValue));
-                    continue;
-                }
-                this.screenManager.GameText.Draw(this.menuEntries[i].EntryText, new Vector2(this.ScreenManager.ScreenCenter.X - 90,
-                    this.ScreenManager.ScreenCenter.Y - 60 * i), new Color(Color.Gray,
-                        (byte)this.alphaValue));
-            }
-
-            spriteBatch.End();
         }
 
         /// <summary>
@@ -207,7 +95,7 @@ namespace MouseMaze
         /// Sign-in must happen before storage; with nobody signed in, the player confirms again
         /// after signing in.
         /// </summary>
-        public void CheckProfile()
+        public new void CheckProfile()
         {
             if (Gamer.SignedInGamers[this.screenManager.Player.Index] == null && !Guide.IsVisible)
             {
@@ -215,14 +103,15 @@ namespace MouseMaze
             }
             else if (!Guide.IsVisible)
             {
-                SignedInGamer g = Gamer.SignedInGamers[this.screenManager.Player.Index];
+                g = Gamer.SignedInGamers[this.screenManager.Player.Index];
+                profile = g.GetProfile();
                 this.screenManager.Player.Gamertag = g.Gamertag;
-                this.screenManager.Player.Profile = g.GetProfile();
+                this.screenManager.Player.Profile = profile;
                 CheckStorage();
             }
         }
 
-        public void CheckStorage()
+        public new void CheckStorage()
         {
             if (!Guide.IsVisible && !GameSaveRequested)
             {

@@ -76,14 +76,15 @@ namespace MouseMaze.Tests
             return this;
         }
 
-        /// <summary>New Game, the first colour, and level 0 runs.</summary>
-        public Driver ToLevel()
+        /// <summary>New Game, the difficulty changed by the given press, the first colour, and level 0 runs.</summary>
+        public Driver ToLevel(Buttons difficulty = 0)
         {
             ToMainMenu();
             Press(Buttons.Start);
             Active(ScreenManager.SINGLEPLAYERMENUSCREEN);
             Press(Buttons.Start);
             Active(ScreenManager.CHARACTERSELECTSCREEN);
+            Press(difficulty);
             Press(Buttons.DPadDown);
             Press(Buttons.A);
             Active(ScreenManager.SINGLEPLAYERSCREEN);

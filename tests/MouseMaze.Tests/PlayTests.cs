@@ -1,6 +1,7 @@
 extern alias game;
 using System;
 using System.IO;
+using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
@@ -16,22 +17,24 @@ namespace MouseMaze.Tests
         static bool Shows(Driver game, int index) => game[index].CurrentScreenState == Screen.ScreenState.Active;
 
         [Fact]
-        public void NewGameSignsInAndStartsLevelZeroInTheChosenColour()
+        public void NewGameSignsInAndStartsLevelZeroInTheChosenColourAndDifficulty()
         {
             Gamer.SignedInGamers.SignIn(PlayerIndex.One, null);
-            using (Driver game = new Driver().ToLevel())
+            // Right from Easy wraps round to Hard.
+            using (Driver game = new Driver().ToLevel(Buttons.DPadRight))
             {
                 Assert.Equal(Environment.UserName, Gamer.SignedInGamers[PlayerIndex.One].Gamertag);
                 Assert.Equal(Environment.UserName, game.Manager.Player.Gamertag);
                 Assert.Equal(0, game.Manager.CurrentData.Level);
                 Assert.Equal(3, game.Manager.CurrentData.Lives);
                 Assert.Equal(Color.WhiteSmoke, game.Manager.CurrentData.MouseColor);
-                Assert.Equal(3, Level(game).CheeseObjects.Count);
+                Assert.Equal(2, game.Manager.CurrentData.Difficulty);
+                Assert.Equal(new[] { 300, 300, 300 }, Level(game).CheeseObjects.Select(cheese => cheese.PointValue));
             }
         }
 
         [Fact]
-        public void CheeseScoresByDifficultyAndTheExitEndsTheLevel()
+        public void CheeseScoresAndTheExitEndsTheLevel()
         {
             using (Driver game = new Driver().ToLevel())
             {
@@ -48,26 +51,6 @@ namespace MouseMaze.Tests
                 Assert.Equal(1, game.Manager.CurrentData.Level);
                 Assert.Equal(300, game.Manager.CurrentData.Score);
                 Assert.Equal(0, Level(game).Score);
-            }
-        }
-
-        [Fact]
-        public void HardCheeseIsWorthThreeHundred()
-        {
-            using (Driver game = new Driver().ToMainMenu())
-            {
-                game.Press(Buttons.Start);
-                game.Active(ScreenManager.SINGLEPLAYERMENUSCREEN);
-                game.Press(Buttons.Start);
-                game.Active(ScreenManager.CHARACTERSELECTSCREEN);
-                game.Press(Buttons.DPadRight);
-                game.Press(Buttons.DPadDown);
-                game.Press(Buttons.A);
-                game.Active(ScreenManager.SINGLEPLAYERSCREEN);
-                Assert.Equal(2, game.Manager.CurrentData.Difficulty);
-
-                game.Hold(Buttons.DPadRight, () => Level(game).Score > 0, 4);
-                Assert.Equal(300, Level(game).Score);
             }
         }
 
