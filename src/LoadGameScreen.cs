@@ -319,7 +319,7 @@ namespace MouseMaze
         /// The flag is set before the call. If the call throws, the flag and result are reset so a
         /// later confirm can try again.
         /// </summary>
-        public void CheckStorage()
+        public virtual void CheckStorage()
         {
             if (!Guide.IsVisible && !GameLoadRequested)
             {

@@ -92,26 +92,9 @@ namespace MouseMaze
         }
 
         /// <summary>
-        /// Sign-in must happen before storage; with nobody signed in, the player confirms again
-        /// after signing in.
+        /// LoadGameScreen.CheckProfile signs in first and then asks for the device here, for saving.
         /// </summary>
-        public new void CheckProfile()
-        {
-            if (Gamer.SignedInGamers[this.screenManager.Player.Index] == null && !Guide.IsVisible)
-            {
-                Guide.ShowSignIn(1, false);
-            }
-            else if (!Guide.IsVisible)
-            {
-                g = Gamer.SignedInGamers[this.screenManager.Player.Index];
-                profile = g.GetProfile();
-                this.screenManager.Player.Gamertag = g.Gamertag;
-                this.screenManager.Player.Profile = profile;
-                CheckStorage();
-            }
-        }
-
-        public new void CheckStorage()
+        public override void CheckStorage()
         {
             if (!Guide.IsVisible && !GameSaveRequested)
             {
