@@ -36,7 +36,8 @@ namespace MouseMaze
         public GamerProfile profile;
         public SignedInGamer g;
         /// <summary>
-        /// Holds the pending BeginGetProfile request; it is cleared if the request fails to start.
+        /// Holds the pending BeginGetProfile request; it is cleared if the request fails to start
+        /// and once CheckProfile has handled its completion.
         /// </summary>
         private IAsyncResult result =  null;
         private bool IsChosen;
@@ -196,13 +197,13 @@ namespace MouseMaze
 			if(screenManager.Input.keyPressed(Keys.Left) || screenManager.Input.ButtonPressed(
 				screenManager.Player.Index, Buttons.DPadLeft))
 			{
-				// Left increases the difficulty index, and the stick test below uses a positive X;
-				// the right handler mirrors this.
+				// Left, on the D-pad or either stick, increases the difficulty index; the right
+				// handler mirrors this.
 				selectedDifficulty++;
 				
 			}
-			if(screenManager.Input.ThumbStickPositionX(screenManager.Player.Index, true) > 0.2f ||
-			        screenManager.Input.ThumbStickPositionX(screenManager.Player.Index, false) > 0.2f)
+			if(screenManager.Input.ThumbStickPositionX(screenManager.Player.Index, true) < -0.2f ||
+			        screenManager.Input.ThumbStickPositionX(screenManager.Player.Index, false) < -0.2f)
 			{
 				thumbStickTimerLeft++;
 				if(thumbStickTimerLeft > 15)
@@ -234,8 +235,8 @@ namespace MouseMaze
 				selectedDifficulty--;
 				
 			}
-			if(screenManager.Input.ThumbStickPositionX(screenManager.Player.Index, true) < -0.2f ||
-			        screenManager.Input.ThumbStickPositionX(screenManager.Player.Index, false) < -0.2f)
+			if(screenManager.Input.ThumbStickPositionX(screenManager.Player.Index, true) > 0.2f ||
+			        screenManager.Input.ThumbStickPositionX(screenManager.Player.Index, false) > 0.2f)
 			{
 				thumbStickTimerRight++;
 				if(thumbStickTimerRight > 15)
@@ -397,7 +398,7 @@ namespace MouseMaze
                     try
                     {
                         profileCheckRequested = true;
-                        result = g.BeginGetProfile(new AsyncCallback(ProfileCompletedCallback), null);
+                        result = g.BeginGetProfile(null, null);
                     }
                     catch
                     {
@@ -405,18 +406,34 @@ namespace MouseMaze
                         result = null;
                     }
                   }
+                  // The completed request is handled here, on the game thread.
+                  else if (result != null && result.IsCompleted)
+                  {
+                    ProfileCompletedCallback(result);
+                    result = null;
+                  }
                 }
             }
         }
 
         /// <summary>
-        /// The framework calls this when the async request completes, which may be off the game
-        /// thread, and it changes screens directly.
+        /// CheckProfile calls this on the game thread once the async request has completed, and it
+        /// changes screens directly.
         /// </summary>
         private void ProfileCompletedCallback(IAsyncResult result)
         {
-            // Get the profile of the Gamer which was requested in the call to BeginGetProfile
-            profile = (GamerProfile)g.EndGetProfile(result);
+            // Get the profile of the Gamer which was requested in the call to BeginGetProfile. If
+            // the fetch failed, the choice is cancelled and the player must choose again.
+            try
+            {
+                profile = (GamerProfile)g.EndGetProfile(result);
+            }
+            catch
+            {
+                IsChosen = false;
+                profileCheckRequested = false;
+                return;
+            }
             screenManager.Player.Gamertag = g.Gamertag;
             screenManager.Player.Profile = profile;
             screenManager.CurrentData.MouseColor = SelectedColor;

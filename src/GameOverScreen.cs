@@ -58,7 +58,7 @@ namespace MouseMaze
             if (currentScreenState != ScreenState.Active && playVideo)
                 return;
 
-            if (screenManager.Input.ButtonPressed(screenManager.Player.Index, Buttons.Start) || screenManager.Input.keyPressed(Keys.A) || screenManager.Input.ButtonPressed(screenManager.Player.Index, Buttons.B))
+            if (screenManager.Input.ButtonPressed(screenManager.Player.Index, Buttons.Start) || screenManager.Input.keyPressed(Keys.A) || screenManager.Input.ButtonPressed(screenManager.Player.Index, Buttons.A) || screenManager.Input.ButtonPressed(screenManager.Player.Index, Buttons.B))
             {
                 // A fresh main menu is built so that its theme song flag and menu entries start
                 // over.

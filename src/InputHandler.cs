@@ -164,7 +164,7 @@ namespace MouseMaze
             }
             else
             {
-                return (gamePads[(int)playerIndex].ThumbSticks.Left.Y - prevGamePads[(int)playerIndex].ThumbSticks.Left.Y);
+                return (prevGamePads[(int)playerIndex].ThumbSticks.Left.Y - gamePads[(int)playerIndex].ThumbSticks.Left.Y);
             }
         }
         /// <summary>

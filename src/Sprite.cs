@@ -432,6 +432,7 @@ namespace MouseMaze
         {
             //Set all properties to default values
             tint = Color.White;
+            defaultTint = tint;//default for reseting
             // The parameterless constructor leaves rows, columns and the frame sizes at 0. Update
             // then does % columns and / columns with columns at 0, which yields NaN and an
             // undefined frame position. So this constructor only fits still images that are never

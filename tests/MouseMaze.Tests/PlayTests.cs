@@ -79,7 +79,8 @@ namespace MouseMaze.Tests
                 Assert.Equal(640, over.gameOverVideoTexture.Width);
                 game.Until(() => over.rollingScore == 1234);
 
-                game.Press(Buttons.Start);
+                // The pad's A, as the prompt asks.
+                game.Press(Buttons.A);
                 game.Active(ScreenManager.MAINMENUSCREEN);
             }
         }
