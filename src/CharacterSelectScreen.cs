@@ -34,7 +34,7 @@ namespace MouseMaze
         public Color SelectedColor;
 
         public GamerProfile profile;
-        public SignedInGamer g;
+        public SignedInGamer gamer;
         /// <summary>
         /// Holds the pending BeginGetProfile request; it is cleared if the request fails to start
         /// and once CheckProfile has handled its completion.
@@ -62,7 +62,7 @@ namespace MouseMaze
             SelectedColor = Color.Gray;
             // This can be null if the chosen controller has no one signed in; CheckProfile reads
             // the gamer again before it uses it.
-            g = Gamer.SignedInGamers[this.screenManager.Player.Index];
+            gamer = Gamer.SignedInGamers[this.screenManager.Player.Index];
             backing = new Sprite();
             IsChosen = false;
 
@@ -390,7 +390,7 @@ namespace MouseMaze
 
                 if (!Guide.IsVisible && Gamer.SignedInGamers[screenManager.Player.Index] != null)
                 {
-                  g = Gamer.SignedInGamers[screenManager.Player.Index];
+                  gamer = Gamer.SignedInGamers[screenManager.Player.Index];
                   // Makes sure only one profile request is sent; if the call throws, the flag is
                   // cleared so a later frame can try again.
                   if(!profileCheckRequested)
@@ -398,7 +398,7 @@ namespace MouseMaze
                     try
                     {
                         profileCheckRequested = true;
-                        result = g.BeginGetProfile(null, null);
+                        result = gamer.BeginGetProfile(null, null);
                     }
                     catch
                     {
@@ -426,7 +426,7 @@ namespace MouseMaze
             // the fetch failed, the choice is cancelled and the player must choose again.
             try
             {
-                profile = (GamerProfile)g.EndGetProfile(result);
+                profile = gamer.EndGetProfile(result);
             }
             catch
             {
@@ -434,7 +434,7 @@ namespace MouseMaze
                 profileCheckRequested = false;
                 return;
             }
-            screenManager.Player.Gamertag = g.Gamertag;
+            screenManager.Player.Gamertag = gamer.Gamertag;
             screenManager.Player.Profile = profile;
             screenManager.CurrentData.MouseColor = SelectedColor;
             // Starts a new run with 3 lives and a score of 0. The level is not set here.

@@ -48,7 +48,7 @@ namespace MouseMaze
         /// </summary>
         IAsyncResult result;
         public GamerProfile profile;
-        public SignedInGamer g;
+        public SignedInGamer gamer;
         StorageDevice device;
 
         public LoadGameScreen(ScreenManager screenManager)
@@ -187,9 +187,6 @@ namespace MouseMaze
                 if (device != null && device.IsConnected)
                 {
                     this.screenManager.CurrentData = LoadGame(device);
-                    this.screenManager.CurrentData.MouseColor = this.screenManager.CurrentData.MouseColor;
-                    this.screenManager.CurrentData.Lives = this.screenManager.CurrentData.Lives;
-                    this.screenManager.CurrentData.Difficulty = this.screenManager.CurrentData.Difficulty;
                     // A fresh SinglePlayerScreen is built so it starts from the data just loaded,
                     // not from an earlier session.
                     this.screenManager.ReplaceScreen(new SinglePlayerScreen(this.screenManager),
@@ -299,11 +296,11 @@ namespace MouseMaze
                 if(!Guide.IsVisible && Gamer.SignedInGamers[this.screenManager.Player.Index] != null)
                 {
                     
-                    g = Gamer.SignedInGamers[this.screenManager.Player.Index];
-                    profile = g.GetProfile();
+                    gamer = Gamer.SignedInGamers[this.screenManager.Player.Index];
+                    profile = gamer.GetProfile();
 
 
-                    this.screenManager.Player.Gamertag = g.Gamertag;
+                    this.screenManager.Player.Gamertag = gamer.Gamertag;
                     this.screenManager.Player.Profile = profile;
 
 
