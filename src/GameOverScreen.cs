@@ -25,7 +25,7 @@ namespace MouseMaze
 
         private IAsyncResult result;
 
-        private bool alreadyplayed = false;
+        private bool alreadyPlayed = false;
 
         public GameOverScreen(ScreenManager screenManager)
         {
@@ -71,12 +71,12 @@ namespace MouseMaze
 
         public override void Update(GameTime gameTime)
         {
-            if (!alreadyplayed)
+            if (!alreadyPlayed)
             {
                 // Stops the theme by switching to a blank song, then plays a sound once.
                 screenManager.AudioManager.PlaySong("blanksong");
                 screenManager.AudioManager.PlaySound("wah");
-                alreadyplayed = true;
+                alreadyPlayed = true;
             }
 
             if (playVideo)
@@ -90,7 +90,7 @@ namespace MouseMaze
                 // Each frame adds one twentieth of the gap, kept between 1 and 1000, so the count
                 // eases in and always reaches the score. For example, 1000 to go adds 50; 10 to go
                 // adds 1.
-                rollingScore += (int)MathHelper.Clamp((((screenManager.CurrentData.Score - rollingScore) / 20)), 1, 1000);
+                rollingScore += MathHelper.Clamp((screenManager.CurrentData.Score - rollingScore) / 20, 1, 1000);
             }
 
             HandleInput();
@@ -109,13 +109,13 @@ namespace MouseMaze
 
             spriteBatch.Draw(gameOverVideoTexture, videoRect, new Color(Color.White, (byte)alphaValue));
 
-            string elapsedTime = "Game Over!";
+            string title = "Game Over!";
             string score = "Score - " + rollingScore.ToString();
             string pressAText = "Press A to continue";
 
             // Each line is centred by subtracting half its measured width; the title sits at the
             // top edge of the video.
-            screenManager.GameText.Draw(elapsedTime, new Vector2(screenManager.ScreenCenter.X - screenManager.GameText.Measure(elapsedTime).X/2, screenManager.ScreenCenter.Y - (gameOverVideoTexture.Height / 2)), Color.White);
+            screenManager.GameText.Draw(title, new Vector2(screenManager.ScreenCenter.X - screenManager.GameText.Measure(title).X/2, screenManager.ScreenCenter.Y - (gameOverVideoTexture.Height / 2)), Color.White);
             screenManager.GameText.Draw(score, new Vector2(screenManager.ScreenCenter.X - screenManager.GameText.Measure(score).X/2, screenManager.safeArea.Height - 100), Color.White);
             screenManager.GameText.Draw(pressAText, new Vector2(screenManager.ScreenCenter.X - screenManager.GameText.Measure(pressAText).X/2, screenManager.safeArea.Height - 50), Color.White);
                         
