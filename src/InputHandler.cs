@@ -171,9 +171,9 @@ namespace MouseMaze
         /// The flag picks the right or left trigger, and the value runs from 0 when released to 1
         /// when fully pulled.
         /// </summary>
-        public float TriggerPosition(PlayerIndex playerIndex, bool isRightStick)
+        public float TriggerPosition(PlayerIndex playerIndex, bool isRightTrigger)
         {
-            if(isRightStick)
+            if(isRightTrigger)
                 return gamePads[(int)playerIndex].Triggers.Right;
             else
                 return gamePads[(int)playerIndex].Triggers.Left;
