@@ -386,7 +386,7 @@ namespace MouseMaze
         /// Exposes the live dictionary, so callers can add or remove entries directly without going
         /// through AddAnimation.
         /// </summary>
-        public Dictionary<string, Animation> Animaitons
+        public Dictionary<string, Animation> Animations
         {
             get { return animations; }
         }
@@ -692,8 +692,7 @@ namespace MouseMaze
         /// </summary>
         public void AddAnimation(string animationKey, int frameStart, int frameStop, Color animationTint)
         {
-            Animation temp = new Animation(frameStart, frameStop, animationTint);
-            animations.Add(animationKey, temp);
+            animations.Add(animationKey, new Animation(frameStart, frameStop, animationTint));
         }
 
         /// <summary>
