@@ -65,13 +65,13 @@ namespace MouseMaze
             currentScreenState = ScreenState.Hidden;
             rand = new Random();
             score = 0;
-            this.levelTimer = TimeSpan.FromSeconds(0f);
+            this.levelTimer = TimeSpan.Zero;
             map = new Sprite();
             collisionMap = new Sprite();
             background = new Sprite();
             mouse = new Mice(this.screenManager);
             SetMouse();
-            deadMouseTimer = TimeSpan.FromSeconds(0f);
+            deadMouseTimer = TimeSpan.Zero;
             CheeseObjects = new List<Cheese>();
 
             livesSprite = new Sprite(2, 4, 30, 53, 8, 11.0f);
@@ -153,7 +153,7 @@ namespace MouseMaze
             {
                 // Black map pixels only shock while the death timer is at zero, so a mouse already
                 // shocked is not hit again during its two-second delay.
-                if (mouseMapData[x] == Color.Black && deadMouseTimer == TimeSpan.FromSeconds(0f))
+                if (mouseMapData[x] == Color.Black && deadMouseTimer == TimeSpan.Zero)
                 {
                     // Only fully opaque sprite pixels count, so transparent corners of the mouse
                     // frame can overlap the track edge freely.
@@ -182,7 +182,7 @@ namespace MouseMaze
             {
                 screenManager.CurrentData.Lives--;
                 SetMouse();
-                deadMouseTimer = TimeSpan.FromSeconds(0f);
+                deadMouseTimer = TimeSpan.Zero;
                 mouse.HasCollided = false;
             }
 
@@ -217,13 +217,12 @@ namespace MouseMaze
             screenManager.SpriteBatch.End();
             screenManager.Graphics.GraphicsDevice.SetRenderTarget(null);
 
-            Texture2D collisionImage = collisionMapRenderRotated;
             // Second pass: the centre Width-wide strip of the square is cropped, so the result has
             // the same size as the sprite and can be compared with it pixel by pixel.
             screenManager.Graphics.GraphicsDevice.SetRenderTarget(collisionMapRender);
             screenManager.Graphics.GraphicsDevice.Clear(ClearOptions.Target, Color.Red, 0, 0);
             screenManager.SpriteBatch.Begin();
-            screenManager.SpriteBatch.Draw(collisionImage,
+            screenManager.SpriteBatch.Draw(collisionMapRenderRotated,
                 new Rectangle(0, 0, mouse.MouseSprite.Width, mouse.MouseSprite.Height),
                 new Rectangle(mouse.MouseSprite.Height / 2 - mouse.MouseSprite.Width / 2, 0, mouse.MouseSprite.Width, mouse.MouseSprite.Height), Color.White);
             screenManager.SpriteBatch.End();
@@ -367,7 +366,7 @@ namespace MouseMaze
                 livesSprite.Draw(screenManager.SpriteBatch);
             }
 
-            scoreBackground.SetPosition(screenManager.ScreenCenter.X, screenManager.safeArea.Top + ((float)scoreBackground.Origin.Y) + 10f);
+            scoreBackground.SetPosition(screenManager.ScreenCenter.X, screenManager.safeArea.Top + scoreBackground.Origin.Y + 10f);
             scoreBackground.Draw(screenManager.SpriteBatch, new Color(Color.White, (byte)alphaValue));
             // Shows the banked score plus the points from this level, centred under the score
             // panel.
@@ -474,7 +473,7 @@ namespace MouseMaze
         {
             // Cheese files are read from the title folder through file IO, not through the content
             // pipeline.
-            string filepath = string.Format("Cheesefile" + levelIndex + ".txt");
+            string filepath = "Cheesefile" + levelIndex + ".txt";
             filepath = System.IO.Path.Combine(Microsoft.Xna.Framework.Storage.StorageContainer.TitleLocation, filepath);
             LoadCheese(filepath);
         }
