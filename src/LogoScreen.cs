@@ -49,7 +49,7 @@ namespace MouseMaze
 			if(screenManager.Input.keyPressed(Keys.A))
 			{
 				// The keyboard is tied to the first player index.
-				screenManager.Player.Index = (PlayerIndex)(0);
+				screenManager.Player.Index = PlayerIndex.One;
 				screenManager.SwapScreen(ScreenManager.LOGOSCREEN, ScreenManager.MAINMENUSCREEN);
 			}
 			base.HandleInput();
